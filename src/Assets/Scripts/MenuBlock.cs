@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MenuBlock : MonoBehaviour
+{
+		private void OnCollisionEnter ()
+		{
+				Debug.Log ("Clang");
+				AudioManager.Instance.PlaySfx ();
+		}
+}
