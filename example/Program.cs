@@ -21,14 +21,15 @@ public static class Program
 		}
 
 		/// <summary>
-		/// Registers the levels and opens the main menu.
+		/// Registers the levels and opens the main menu, at the end of a frame of the level on screen, if any.
 		/// </summary>
 		public static void Start ()
 		{
 				Engine.Levels [0] = BuildMenu;
 				Engine.Levels [1] = BuildGame;
 				Engine.Quitting = false;
-				Engine.Load (0);
+				Application.LoadLevel (0);
+				Engine.Frame ();
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ public static class Engine
 		/// <summary>
 		/// Destroys every object of the scene, newest first, and builds the level.
 		/// </summary>
-		public static void Load (int index)
+		private static void Load (int index)
 		{
 				while (Objects.Count > 0) {
 						Remove (Objects [Objects.Count - 1]);
