@@ -85,14 +85,14 @@ public static class Program
 		{
 				foreach (GameObject shown in Engine.Objects.Where (o => o.activeSelf)) {
 						Vector3 p = shown.transform.position;
-						if (shown.GetComponent<Renderer> () != null) {
-								Console.WriteLine ("{0} ({1}, {2}, {3}) {4}", shown.name, p.x, p.y, p.z, shown.GetComponent<Renderer> ().material?.name);
-						} else if (shown.GetComponent<Text> () != null) {
-								Console.WriteLine ("{0}: \"{1}\"", shown.name, shown.GetComponent<Text> ().text);
-						} else if (shown.GetComponent<Slider> () != null) {
-								Console.WriteLine ("{0}: {1} of {2}", shown.name, shown.GetComponent<Slider> ().value, shown.GetComponent<Slider> ().maxValue);
-						} else if (shown.GetComponent<ParticleSystem> () != null) {
-								Console.WriteLine ("{0}: {1}", shown.name, shown.GetComponent<ParticleSystem> ().isPlaying ? "playing" : "stopped");
+						if (shown.GetComponent<Renderer> () is Renderer renderer) {
+								Console.WriteLine ("{0} ({1}, {2}, {3}) {4}", shown.name, p.x, p.y, p.z, renderer.material?.name);
+						} else if (shown.GetComponent<Text> () is Text text) {
+								Console.WriteLine ("{0}: \"{1}\"", shown.name, text.text);
+						} else if (shown.GetComponent<Slider> () is Slider slider) {
+								Console.WriteLine ("{0}: {1} of {2}", shown.name, slider.value, slider.maxValue);
+						} else if (shown.GetComponent<ParticleSystem> () is ParticleSystem particles) {
+								Console.WriteLine ("{0}: {1}", shown.name, particles.isPlaying ? "playing" : "stopped");
 						}
 				}
 		}

@@ -33,7 +33,7 @@ public static class Engine
 		/// <summary>
 		/// The components of type T on the active objects of the scene.
 		/// </summary>
-		public static IEnumerable<T> All<T> ()
+		public static List<T> All<T> ()
 		{
 				return Objects.Where (o => o.activeSelf).SelectMany (o => o.m_Components.OfType<T> ()).ToList ();
 		}
@@ -54,7 +54,7 @@ public static class Engine
 		/// </summary>
 		public static void Frame ()
 		{
-				List<MonoBehaviour> scripts = All<MonoBehaviour> ().ToList ();
+				List<MonoBehaviour> scripts = All<MonoBehaviour> ();
 				foreach (MonoBehaviour script in scripts.Where (s => !s.m_Started)) {
 						script.m_Started = true;
 						Call (script, "Start");

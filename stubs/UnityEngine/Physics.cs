@@ -1,5 +1,6 @@
 // A stand-in for the Unity engine's physics: boxes that fall, land and collide, and rays cast at them.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine;
@@ -203,9 +204,10 @@ public static class Physics
 		/// </summary>
 		internal static void Step ()
 		{
+				List<BoxCollider> boxes = Engine.All<BoxCollider> ();
 				foreach (Rigidbody body in Engine.All<Rigidbody> ().Where (b => !b.isKinematic && b.GetComponent<BoxCollider> () != null).OrderBy (b => b.transform.position.y)) {
 						BoxCollider box = body.GetComponent<BoxCollider> ();
-						BoxCollider ground = Engine.All<BoxCollider> ().Where (other => other != box && Overlap (box, other, 0) && Overlap (box, other, 2) && other.transform.position.y < box.transform.position.y).OrderBy (other => other.Max.y).LastOrDefault ();
+						BoxCollider ground = boxes.Where (other => other != box && Overlap (box, other, 0) && Overlap (box, other, 2) && other.transform.position.y < box.transform.position.y).MaxBy (other => other.Max.y);
 						Vector3 position = body.transform.position;
 						if (ground != null && box.Min.y - m_Fall <= ground.Max.y) {
 								body.transform.position = new Vector3 (position.x, ground.Max.y + box.size.y * 0.5f, position.z);
