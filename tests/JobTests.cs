@@ -96,7 +96,7 @@ public class JobTests
 		[Fact]
 		public void LandingBlockClangsAndBlocksReconnectWhenOneLeaves ()
 		{
-				Run ("play", "drop Iron 3");
+				Run ("play", "drop Iron 3", "wait 30");
 				Assert.Contains ("sound: Clang", Run ("drop Iron 3"));
 				string shown = Run ("sink 3 1.5", "wait 2", "rclick 3 0.5", "show");
 				Assert.Contains ("Block (3, 0.5, 0) Iron", shown);
