@@ -154,6 +154,9 @@ public class BlockManager : MonoBehaviour
 						// create Amalgam everywhere!
 						foreach (BaseBlock conBlock in block.GetConnections()) {
 								if (conBlock.Type != BlockType.Iron) {
+										if (conBlock.Type == BlockType.Gold) {
+												RemoveGold ();
+										}
 										SetBlockType (conBlock, BlockType.Amalgam);
 								}
 						}
