@@ -47,7 +47,7 @@ public static class Program
 						Input.releasedButton = words [0] == "click" ? 0 : 1;
 						break;
 				case "scroll":
-						Input.mouseScrollDelta = Vector3.up;
+						Input.mouseScrollDelta = new Vector2 (0f, 1f);
 						break;
 				case "wait":
 						for (int frame = 1; frame < int.Parse (words [1]); frame++) {

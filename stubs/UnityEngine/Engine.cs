@@ -75,7 +75,7 @@ public static class Engine
 						m_LevelToLoad = -1;
 				}
 				Input.releasedButton = -1;
-				Input.mouseScrollDelta = Vector3.zero;
+				Input.mouseScrollDelta = Vector2.zero;
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ public static class Input
 {
 		public static Vector3 mousePosition;
 
-		public static Vector3 mouseScrollDelta;
+		public static Vector2 mouseScrollDelta;
 
 		/// <summary>
 		/// The mouse button released this frame, -1 for none.

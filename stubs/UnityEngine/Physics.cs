@@ -78,6 +78,37 @@ public struct Vector3
 }
 
 /// <summary>
+/// A point or a direction on the screen, as the scroll wheel gives it.
+/// </summary>
+public struct Vector2
+{
+		public float x;
+		public float y;
+
+		public Vector2 (float x, float y)
+		{
+				this.x = x;
+				this.y = y;
+		}
+
+		public static Vector2 zero {
+				get {
+						return new Vector2 (0f, 0f);
+				}
+		}
+
+		public static bool operator == (Vector2 a, Vector2 b)
+		{
+				return a.x == b.x && a.y == b.y;
+		}
+
+		public static bool operator != (Vector2 a, Vector2 b)
+		{
+				return !(a == b);
+		}
+}
+
+/// <summary>
 /// A rotation; blocks are never turned.
 /// </summary>
 public struct Quaternion

@@ -150,7 +150,7 @@ public class GameController : MonoBehaviour
 						} 
 				}
 				
-				if (Input.mouseScrollDelta != Vector3.zero) {
+				if (Input.mouseScrollDelta != Vector2.zero) {
 						m_IsPlacingBlocks = !m_IsPlacingBlocks;
 						Debug.Log ("toggle the placing of things!");
 						if (m_IsPlacingBlocks) {
