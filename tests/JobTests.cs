@@ -130,7 +130,7 @@ public class JobTests
 				Assert.Contains ("Block (3, 1.5, 0) Amalgam", shown);
 				Assert.Contains ("Block (3, 2.5, 0) Amalgam", shown);
 				Run ("drop Iron 4", "drop Iron 4");
-				string gold = Run (Enumerable.Repeat ("rclick 4 1.5", 6).Concat (new[] { "drop Mercury 4", "drop Mercury 4", "rclick 4 2.5", "show" }).ToArray ());
+				string gold = Run (Enumerable.Repeat ("rclick 4 1.5", 6).Concat (new [] { "drop Mercury 4", "drop Mercury 4", "rclick 4 2.5", "show" }).ToArray ());
 				Assert.Contains ("Block (4, 1.5, 0) Amalgam", gold);
 				Assert.Contains ("Gold bar: 1 of 7", gold);
 		}
